@@ -1,0 +1,9 @@
+namespace MxBikesLauncher.Components
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    internal class DownloaderClasses
+    {
+    }
+}
