@@ -12,7 +12,7 @@ namespace MxBikesLauncher.Components
         public static List<string> GetClientRiderModels()
         {
             List<string> RiderList = [];
-            string ridersPath = SteamHandler.ModPath + "\\mods\\rider\\riders\\";
+            string ridersPath = SteamHandler.ModPath + "/mods/rider/riders/";
             // With no riders folder an empty list is returned rather than an exception.
             if (!Directory.Exists(ridersPath)) return RiderList;
 
@@ -27,7 +27,7 @@ namespace MxBikesLauncher.Components
 
         public static List<string> GetClientBikeModels()
         {
-            string directoryPath = SteamHandler.ModPath + "\\mods\\bikes\\";
+            string directoryPath = SteamHandler.ModPath + "/mods/bikes/";
             List<string> bikes = new List<string>();
 
             if (Directory.Exists(directoryPath))
@@ -44,7 +44,7 @@ namespace MxBikesLauncher.Components
 
         public static List<TrackInfo> GetClientTracks()
         {
-            string tracksPath = SteamHandler.ModPath + "\\mods\\tracks\\";
+            string tracksPath = SteamHandler.ModPath + "/mods/tracks/";
             List<TrackInfo> tracks = new List<TrackInfo>();
 
             if (Directory.Exists(tracksPath))
@@ -89,7 +89,7 @@ namespace MxBikesLauncher.Components
         /// </summary>
         public static List<RecordInfo> GetClientRecords(string Profile)
         {
-            string recordsPath = SteamHandler.ModPath + "\\profiles\\"+Profile+"\\records.ini";
+            string recordsPath = SteamHandler.ModPath + "/profiles/"+Profile+"/records.ini";
             List<RecordInfo> records = new List<RecordInfo>();
 
             if (!File.Exists(recordsPath)) return records;
@@ -156,7 +156,7 @@ namespace MxBikesLauncher.Components
         /// </summary>
         public static List<string> GetAvailableProfiles()
         {
-            string directoryPath = SteamHandler.ModPath + "\\profiles\\";
+            string directoryPath = SteamHandler.ModPath + "/profiles/";
 
             if (!Directory.Exists(directoryPath))
             {

@@ -143,7 +143,7 @@ namespace MxBikesLauncher.Components
                     return;
                 }
 
-                GameProcess = Process.Start(GamePath + "\\mxbikes.exe");
+                GameProcess = Process.Start(GamePath + "/mxbikes.exe");
                 if (GameProcess != null)
                 {
                     _ = Task.Run(MonitorGameProcess);
