@@ -14,7 +14,7 @@ namespace MxBikesLauncher.Components
             builder.AddMarkupContent(0, "<!DOCTYPE html>\r\n");
             builder.OpenElement(1, "html");
             builder.AddAttribute(2, "lang", "en");
-            builder.AddMarkupContent(3, "<head><meta charset=\"utf-8\">\r\n<meta name=\"viewport\" content=\"width=device-width, initial-scale=1.0\">\r\n<base href=\"/\">\r\n<title>MX Bikes Launcher</title></head>\r\n");
+            builder.AddMarkupContent(3, "<head><meta charset=\"utf-8\">\r\n<meta name=\"viewport\" content=\"width=device-width, initial-scale=1.0\">\r\n<base href=\"/\">\r\n<title>Launcher</title></head>\r\n");
             builder.OpenElement(4, "body");
             builder.OpenComponent<Routes>(5);
             builder.AddComponentRenderMode(new InteractiveServerRenderMode(prerender: false));
