@@ -77,7 +77,7 @@ namespace MxBikesLauncher.Components
             // Minutes are not capped, so 3600 seconds shows as "60:00.000".
             int minutes = (int)(totalSeconds / 60); // Get full minutes
             int seconds = (int)(totalSeconds % 60); // Get remaining seconds
-            int milliseconds = (int)((totalSeconds - (int)totalSeconds) * 1000); // Convert fraction to ms
+            int milliseconds = (int)(((decimal)totalSeconds - (int)totalSeconds) * 1000); // Convert fraction to ms
             return string.Format("{0:D2}:{1:D2}.{2:D3}", minutes, seconds, milliseconds);
         }
 

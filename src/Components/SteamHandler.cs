@@ -43,8 +43,8 @@ namespace MxBikesLauncher.Components
 
         /// <summary>
         /// Order matters. The HTTP client must be set up before the update check and the backend
-        /// calls. Every Steam value is read after SteamClient.Init. Any exception goes to
-        /// OnErrorOccurred and still marks init as done.
+        /// calls. Every Steam value is read after SteamClient.Init. Any exception outside the update
+        /// check goes to OnErrorOccurred and still marks init as done.
         /// </summary>
         public static async Task InitializeSteam()
         {
@@ -69,10 +69,16 @@ namespace MxBikesLauncher.Components
                 HttpClient.InitializeHttpClient();
 
                 // Only raises the event. The rest of startup continues whether or not an update is
-                // needed.
-                if(await UpdateChecker.isUpdateRequired())
+                // needed, and also when the check fails (update server unreachable, no version key).
+                try
                 {
-                    OnUpdateRequired?.Invoke($"Launcher Update required! Press ok to install new version: " + UpdateChecker.ServerVersion);
+                    if(await UpdateChecker.isUpdateRequired())
+                    {
+                        OnUpdateRequired?.Invoke($"Launcher Update required! Press ok to install new version: " + UpdateChecker.ServerVersion);
+                    }
+                }
+                catch (Exception)
+                {
                 }
 
                 UserAuthorize userAuthorize = new UserAuthorize()

@@ -10,8 +10,8 @@ namespace MxBikesLauncher.Components
         public static string ServerVersion {  get; set; }
         public static async Task<bool> isUpdateRequired()
         {
-            // Throws if the request fails or the JSON has no "version" key. In InitializeSteam
-            // this aborts the whole startup through its catch.
+            // Throws if the request fails or the JSON has no "version" key. InitializeSteam then
+            // skips the update check and goes on with startup.
             ServerVersion = JObject.Parse(await HttpClient.clientHttp.GetStringAsync("https://cdn.updates.example/MxBikesLauncher/Updater/version.json"))["version"].ToString();
 
 

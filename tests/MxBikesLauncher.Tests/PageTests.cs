@@ -72,6 +72,10 @@ public class PageTests : LauncherTest
         Assert.Single(server.Received);
         Assert.Equal(new[] { "error" }, Dialogs());
         Assert.Equal("Crash on start", page.Find("textarea").GetAttribute("value"));
+
+        server.Dispose(); // the server can no longer be reached
+        await page.Find(".submit-btn").ClickAsync(new());
+        Assert.Equal(new[] { "error", "error" }, Dialogs());
     }
 
     [Fact]

@@ -11,6 +11,7 @@ public class StartupTests : LauncherTest
 
     private string serverVersion = UpdateChecker.ClientVersion;
     private int avatarStatus = 200;
+    private int versionStatus = 200;
 
     public StartupTests()
     {
@@ -24,7 +25,7 @@ public class StartupTests : LauncherTest
 
     private TestServer Backend() => Serve(request => request switch
     {
-        "GET /MxBikesLauncher/Updater/version.json" => (200, $"{{ \"version\": \"{serverVersion}\" }}"),
+        "GET /MxBikesLauncher/Updater/version.json" => (versionStatus, $"{{ \"version\": \"{serverVersion}\" }}"),
         "POST /Launcher/user/authorize" => (200, ""),
         $"GET /Steam/getSteamAvatar?steamID={SteamId}" => (avatarStatus, "http://avatars.test/a.png"),
         $"GET /Launcher/isClientAdmin?steamID={SteamId}" => (200, "True"),
@@ -87,6 +88,20 @@ public class StartupTests : LauncherTest
         await SteamHandler.InitializeSteam();
 
         Assert.Equal(new[] { "update: Launcher Update required! Press ok to install new version: 1.0.1.6" }, raised);
+    }
+
+    [Fact]
+    public async Task A_failed_update_check_does_not_stop_start_up()
+    {
+        versionStatus = 404;
+        Backend();
+        var raised = Raised();
+
+        await SteamHandler.InitializeSteam();
+
+        Assert.Empty(raised);
+        Assert.Equal(Environment.GetEnvironmentVariable("STEAM_GAME_DIR"), SteamHandler.GamePath);
+        Assert.True(SteamHandler.isClientAdmin);
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using System.Net.Http.Json;
 namespace MxBikesLauncher.Components.Pages
 {
     [Microsoft.AspNetCore.Components.Route("/")]
-    public class Home : ComponentBase
+    public class Home : ComponentBase, IDisposable
     {
         [Microsoft.AspNetCore.Components.Inject]
         private IJSRuntime JSRuntime { get; set; }
@@ -156,6 +156,13 @@ namespace MxBikesLauncher.Components.Pages
   );
             Process.Start(Path.Combine(AppContext.BaseDirectory, "LauncherUpdater.exe"));
             Environment.Exit(0);
+        }
+
+        public void Dispose()
+        {
+            SteamHandler.OnLauncherError -= LauncherError;
+            SteamHandler.OnUpdateRequired -= UpdateRequired;
+            SteamHandler.OnErrorOccurred -= OnError;
         }
     }
 }

@@ -87,7 +87,7 @@ public class ServerInfo
             if (expandedServerId == server.Id)
             {
                 builder.OpenElement(24, "ul");
-                foreach (var mod in server.Mods)
+                foreach (var mod in server.Mods ?? new List<string>())
                 {
                     builder.OpenElement(25, "li");
                     builder.AddContent(26, mod);

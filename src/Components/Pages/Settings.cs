@@ -136,11 +136,18 @@ public partial class Settings : ComponentBase
         };
 
         // The path is relative, so it resolves against the BaseAddress of the shared
-        // HttpClient.clientHttp. A network failure throws out of this handler; only non-success
-        // status codes reach the else branch.
-        var response = await HttpClient.clientHttp.PostAsJsonAsync("Launcher/bugReport/", bugReport);
+        // HttpClient.clientHttp. A network failure leaves response null and, like a non-success
+        // status code, reaches the else branch.
+        HttpResponseMessage? response = null;
+        try
+        {
+            response = await HttpClient.clientHttp.PostAsJsonAsync("Launcher/bugReport/", bugReport);
+        }
+        catch (Exception)
+        {
+        }
         
-        if (response.IsSuccessStatusCode)
+        if (response != null && response.IsSuccessStatusCode)
         {
             // Calls the global Swal object from SweetAlert2, which must already be loaded in the
             // page. The anonymous object is serialised to JSON as the options argument.

@@ -15,12 +15,11 @@ public partial class Stats : ComponentBase
     [Inject] private IJSRuntime JSRuntime { get; set; }
     
     /// <summary>
-    /// Static, so the last loaded records outlive this component. Coming back to the page shows
-    /// them again while the select starts at its first option.
+    /// Per component, so coming back to the page starts with no profile chosen, like the select.
     /// </summary>
-    private static List<GameHelper.RecordInfo> Records { get; set; }
+    private List<GameHelper.RecordInfo> Records { get; set; }
     /// <summary>
-    /// Also static. It is refilled on each initialisation, so new profiles appear when the page is
+    /// Static. It is refilled on each initialisation, so new profiles appear when the page is
     /// opened again.
     /// </summary>
     private static List<string> AvailableProfiles { get; set; } = new List<string>();
