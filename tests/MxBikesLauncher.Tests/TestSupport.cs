@@ -24,8 +24,7 @@ public abstract class LauncherTest : BunitContext
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddSingleton<LoadingService>();
         Directory.SetCurrentDirectory(Temp);
-        // Pages subscribe these static events and never leave them; a handler from an earlier
-        // test could otherwise call Environment.Exit.
+        // A handler left on these static events by an earlier test could call Environment.Exit.
         foreach (var name in new[] { "OnSteamError", "OnErrorOccurred", "OnUpdateRequired", "OnLauncherError" })
             typeof(SteamHandler).GetField(name, BindingFlags.Static | BindingFlags.NonPublic)!.SetValue(null, null);
         SteamHandler._isInitialized = false;
