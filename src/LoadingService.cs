@@ -16,27 +16,15 @@ public class LoadingService
 		this._onLoadingStateChanged = onLoadingStateChanged;
 	}
 
-	public async Task ShowLoadingScreen(Func<Task>? onComplete = null)
+	public async Task ShowLoadingScreen(Func<Task>? onStart = null)
 	{
 		this.IsLoading = true;
 		this.LoadingText = "Starting game...";
 		this._onLoadingStateChanged?.Invoke();
 
-		Func<Task>? onCompleteTask = onComplete;
-
-		Task? obj;
-		if (onCompleteTask == null)
-		{
-			obj = null;
-		}
-		else
-		{
-			obj = onCompleteTask();
-		}
-
-		// The task from onComplete is started but not awaited, so the status steps below run
+		// The task from onStart is started but not awaited, so the status steps below run
 		// alongside it.
-		_ = obj ?? Task.CompletedTask;
+		_ = onStart?.Invoke();
 
 		await Task.Delay(1000);
 		this.LoadingText = "Loading game data...";
