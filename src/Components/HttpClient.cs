@@ -32,13 +32,11 @@ namespace MxBikesLauncher.Components
         /// Any status other than 200 yields the literal "Error", so callers cannot tell it from a
         /// body reading "Error".
         /// </summary>
-        public static async Task<string> Send(string data)
+        public static async Task<string> Send(string requestUri)
         {
-            string response = string.Empty;
-
             // A timeout or network failure throws here instead of returning "Error".
-            var result = await clientHttp.GetAsync(data);
-            response = result.Content.ReadAsStringAsync().Result;
+            var result = await clientHttp.GetAsync(requestUri);
+            string response = result.Content.ReadAsStringAsync().Result;
 
             if(result.StatusCode == System.Net.HttpStatusCode.OK)
             {

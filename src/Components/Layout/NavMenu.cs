@@ -135,14 +135,14 @@ namespace MxBikesLauncher.Components.Layout
         private async Task ShowLoadingScreen()
         {
             // Clicks are ignored entirely while the play button is blocked.
-            if (SteamHandler.blockingPlayButton == true)
+            if (SteamHandler.blockingPlayButton)
                 return;
 
             // Goes to Home first so the overlay shows over a known page.
             Navigation.NavigateTo("/", forceLoad: false);
             await LoadingService.ShowLoadingScreen(async () =>
             {
-                SteamHandler.LaunchSteamGame("655500");
+                SteamHandler.LaunchSteamGame(SteamHandler.AppID.ToString());
                 await Task.CompletedTask;
             });
         }
