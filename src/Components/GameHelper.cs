@@ -132,7 +132,7 @@ namespace MxBikesLauncher.Components
                             {
                                 Console.WriteLine($"Parsed time: {rawTimeSeconds}");
 
-                                string formattedTime = GameHelper.FormatTime(rawTimeSeconds);
+                                string formattedTime = FormatTime(rawTimeSeconds);
                                 // The timestamp is Unix seconds and the result stays in UTC, not
                                 // local time.
                                 var date = DateTimeOffset.FromUnixTimeSeconds(timestamp).DateTime;

@@ -6,7 +6,6 @@ using System.IO;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using static MxBikesLauncher.Components.LauncherHelper;
 
 namespace MxBikesLauncher.Components
 {

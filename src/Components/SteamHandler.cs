@@ -1,8 +1,6 @@
 using Facepunch.Steamworks;
 using Microsoft.Maui.Controls;
-using static System.Net.WebRequestMethods;
 using System;
-using System.Diagnostics.Metrics;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Http.Json;
@@ -74,7 +72,7 @@ namespace MxBikesLauncher.Components
                 {
                     if(await UpdateChecker.isUpdateRequired())
                     {
-                        OnUpdateRequired?.Invoke($"Launcher Update required! Press ok to install new version: " + UpdateChecker.ServerVersion);
+                        OnUpdateRequired?.Invoke("Launcher Update required! Press ok to install new version: " + UpdateChecker.ServerVersion);
                     }
                 }
                 catch (Exception)
@@ -102,7 +100,7 @@ namespace MxBikesLauncher.Components
                 // value is kept as the avatar URL anyway.
                 if (SteamAvatarURL == "Error")
                 {
-                    OnLauncherError?.Invoke($"Too many requests. Please try again later.");
+                    OnLauncherError?.Invoke("Too many requests. Please try again later.");
                 }
                 // Convert.ToBoolean accepts only "True"/"False" in any letter case. Any other
                 // reply throws and aborts the rest of init, including the Discord setup.
@@ -145,7 +143,7 @@ namespace MxBikesLauncher.Components
             {
                 if (!SteamApps.IsAppInstalled(AppID))
                 {
-                    OnSteamError?.Invoke($"MxBikes is not installed!");
+                    OnSteamError?.Invoke("MxBikes is not installed!");
                     return;
                 }
 

@@ -1,4 +1,3 @@
-#pragma warning disable CS0105
 using Microsoft.UI.Xaml;
 
 namespace MxBikesLauncher.WinUI

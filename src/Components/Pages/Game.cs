@@ -358,7 +358,7 @@ namespace MxBikesLauncher.Components.Pages
             Console.WriteLine($"Profile: {SelectedProfile}, Bike: {SelectedBike}, Condition: {Condition}, Track: {SelectedTrack}, Temperature: {Temperature}°C, Wind: {Wind} km/h, Wind Direction: {WindDirection}, Deformation: {Deformation}x");
         }
 
-        [Microsoft.AspNetCore.Components.Inject]
+        [Inject]
         private IJSRuntime JSRuntime { get; set; }
 
         private string SelectedProfile { get; set; } = "player1";

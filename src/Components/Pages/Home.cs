@@ -6,10 +6,10 @@ using System.Net.Http.Json;
 
 namespace MxBikesLauncher.Components.Pages
 {
-    [Microsoft.AspNetCore.Components.Route("/")]
+    [Route("/")]
     public class Home : ComponentBase, IDisposable
     {
-        [Microsoft.AspNetCore.Components.Inject]
+        [Inject]
         private IJSRuntime JSRuntime { get; set; }
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
@@ -94,14 +94,14 @@ namespace MxBikesLauncher.Components.Pages
         {
             try
             {
-                ChangelogData data = await HttpClientJsonExtensions.GetFromJsonAsync<ChangelogData>(HttpClient.clientHttp, "https://cdn.example/MxBikesLauncher/changelog/changelog.json");
+                ChangelogData data = await HttpClient.clientHttp.GetFromJsonAsync<ChangelogData>("https://cdn.example/MxBikesLauncher/changelog/changelog.json");
                 if (data != null)
                 {
                     changelogEntries = data.Logs;
                     StateHasChanged();
                 }
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 Console.WriteLine("Fehler beim Laden des Changelogs: " + ex.Message);
             }

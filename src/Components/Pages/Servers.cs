@@ -120,7 +120,7 @@ public class ServerInfo
         {
             // The URL is absolute, so this call does not depend on any base address set on the
             // shared client.
-            var serverList = await HttpClient.clientHttp.GetFromJsonAsync<ServerList>($"http://servers.example/Server/servers.json");
+            var serverList = await HttpClient.clientHttp.GetFromJsonAsync<ServerList>("http://servers.example/Server/servers.json");
             if (serverList != null)
             {
                 // A null result leaves the previous list unchanged. On the first load that is the
