@@ -379,11 +379,6 @@ namespace MxBikesLauncher.Components.Pages
             }
         }
 
-        protected override void OnAfterRender(bool firstRender)
-{
-    base.OnAfterRender(firstRender);
-}
-
         /// <summary>
         /// These Required rules back the ValidationSummary and the per-field messages. The
         /// properties start as empty strings, so the bound inputs never receive null.
